@@ -696,8 +696,8 @@ namespace FoldersSync
 				maAllTasks.Persist();
 				TasksToList();
 				ShowLog(Tsk.Name, "The task was edited.");
-				Tsk.IsEditNow = false;
 			}
+			Tsk.IsEditNow = false;
 			EnableToolBarButtons();
 		}
 
@@ -858,6 +858,8 @@ namespace FoldersSync
 
 		private void DoExecute()
 		{
+			// A short run can end between two ticks of mInfoTimer; this makes it show the log then.
+			mbTskWasActive = true;
 			// With no row selected, the user is asked whether to run every task. Each task is
 			// flagged as a manual run first.
 			if(TaskList.SelectedItems.Count==0)
@@ -941,7 +943,7 @@ namespace FoldersSync
 			{
 				// Disabled tasks and tasks open in the editor are skipped; the manual-run flag is
 				// cleared for the rest.
-				if(myTask.Autotype == Task.TAutoType.Disable) continue;
+				if(myTask.Autotype == Task.TAutoType.NoAuto) continue;
 
 				if(myTask.IsEditNow)
 					continue;
@@ -978,6 +980,9 @@ namespace FoldersSync
 				else 
 					MessageBox.Show("Scheduler type error!");
 
+				// The executer runs one task at a time, so one run is started a tick; a second
+				// RunTask would take over the running one's task.
+				if(bWasModified) break;
 			}
 			if(bWasPersist == true) maAllTasks.Persist();
 			if(bWasModified == true) ShowLog();

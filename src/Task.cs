@@ -10,7 +10,7 @@ namespace FoldersSync
 		#region enumerated types
 		public enum TDirection
 		{
-			PrimToSec = 0,
+			OneWay = 0,
 			Bouth= 1
 		}
 		public enum TAutoType
