@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace FoldersSync
 {
 	/// <summary>
-	/// Asks on File/Exit: Hide returns OK, Cancel returns Ignore and Exit returns Abort.
+	/// Asks on File/Exit: Hide returns OK, Cancel and the close box return Ignore, Exit returns Abort.
 	/// </summary>
 	public class ExitingFrm : System.Windows.Forms.Form
 	{
@@ -70,7 +70,8 @@ namespace FoldersSync
 			this.CancelButton = this.CancelBtn;
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(296, 88);
-			this.ControlBox = false;
+			this.MaximizeBox = false;
+			this.MinimizeBox = false;
 			this.Controls.Add(this.ExitBtn);
 			this.Controls.Add(this.CancelBtn);
 			this.Controls.Add(this.HideBtn);
@@ -79,8 +80,15 @@ namespace FoldersSync
 			this.Name = "ExitingFrm";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Exit";
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.ExitingFrm_Closing);
 			this.ResumeLayout(false);
 		}
 		#endregion
+
+		private void ExitingFrm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			if (this.DialogResult == DialogResult.None || this.DialogResult == DialogResult.Cancel)
+				this.DialogResult = DialogResult.Ignore;
+		}
 	}
 }

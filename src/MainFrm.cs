@@ -115,6 +115,8 @@ namespace FoldersSync
 
 		private void ShowNormal()
 		{
+			// A right click on the tray icon raises Click too, after its menu's Exit closed the form.
+			if(IsDisposed) return;
 			// The state is set before Show because the designer starts the form minimized.
 			WindowState = System.Windows.Forms.FormWindowState.Normal;
 			Show();
@@ -610,7 +612,8 @@ namespace FoldersSync
 		/// </summary>
 		private void MainFrm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			if(!Visible) return;
+			// A tray icon still shown when the form closes keeps Mono from ending; DoExit removes it too.
+			if(!Visible) { notifyIcon1.Visible = false; return; }
 
 			if(WindowState == System.Windows.Forms.FormWindowState.Minimized)
 				return;
@@ -887,6 +890,7 @@ namespace FoldersSync
 		{
 			mbExitWithDialog = true;
 			Close();
+			mbExitWithDialog = false;
 		}
 
 		private void MainFrm_Activated(object sender, System.EventArgs e)
