@@ -32,9 +32,9 @@ namespace FoldersSync
 			if (mThread == null)
 				return false;
 
-			// Only a thread with exactly the Background state counts as active; a blocked
-			// background thread reports a combined state and counts as inactive.
-			if (mThread.ThreadState == ThreadState.Background)
+			// A run counts as active until its thread ends, also while it starts or waits on a
+			// lock or a dialog; a new run would take over the static mCurTask.
+			if (mThread.IsAlive)
 				return true;
 
 			return false;

@@ -21,6 +21,16 @@ namespace AliveFolders.Tests
 			return T;
 		}
 
+		private static void PumpEvents(int nSeconds)
+		{
+			DateTime dtEnd = DateTime.Now.AddSeconds(nSeconds);
+			while (DateTime.Now < dtEnd)
+			{
+				Application.DoEvents();
+				Thread.Sleep(50);
+			}
+		}
+
 		[Fact]
 		public void PeriodAndDailyTasksRunOnceAtStartAndManualTasksNever()
 		{
@@ -32,16 +42,16 @@ namespace AliveFolders.Tests
 				Tasks.Add(NewTask(D, "Manual", Task.TAutoType.NoAuto));
 				Tasks.Persist();
 
+				// The first run waits on the log while several ticks pass; they must not start
+				// another run, which would take over the waiting one's task.
+				LogFile.mMutex.WaitOne();
 				MainFrm Frm = new MainFrm(false);
 				Frm.Show();
+				PumpEvents(2);
+				LogFile.mMutex.ReleaseMutex();
 				DataFolder.WaitForLog("Every5> Task end.");
 				DataFolder.WaitForLog("Daily> Task end.");
-				DateTime dtEnd = DateTime.Now.AddSeconds(2);
-				while (DateTime.Now < dtEnd)
-				{
-					Application.DoEvents();
-					Thread.Sleep(50);
-				}
+				PumpEvents(2);
 				Frm.Hide();
 				Frm.Dispose();
 
