@@ -88,7 +88,6 @@ namespace FoldersSync
 			this.notifyIcon1.DoubleClick += new System.EventHandler(this.notifyIcon1_DoubleClick);
 			this.notifyIcon1.Click += new System.EventHandler(this.notifyIcon1_Click);
 
-			this.components = new System.ComponentModel.Container();
 			this.contextMenu1 = new System.Windows.Forms.ContextMenu();
 			this.menuOpenItem = new System.Windows.Forms.MenuItem();
 			this.menuExitItem = new System.Windows.Forms.MenuItem();

@@ -52,10 +52,19 @@ namespace AliveFolders.Tests
 			while (DateTime.Now < dtEnd)
 			{
 				Application.DoEvents();
-				LogFile.Read();
-				foreach (string s in LogFile.LogStrings)
-					if (s.Contains(sText))
-						return s;
+				// Held as MainFrm.ShowLog does, so a running task cannot change the list meanwhile
+				LogFile.mMutex.WaitOne();
+				try
+				{
+					LogFile.Read();
+					foreach (string s in LogFile.LogStrings)
+						if (s.Contains(sText))
+							return s;
+				}
+				finally
+				{
+					LogFile.mMutex.ReleaseMutex();
+				}
 				Thread.Sleep(50);
 			}
 			throw new TimeoutException("No log line with: " + sText + "\n" + string.Join("\n", (string[])LogFile.LogStrings.ToArray(typeof(string))));
