@@ -76,6 +76,7 @@ namespace FoldersSync
 						if( DiagFm.DisableWarning)
 						{
 							Ts.bDistanceAbsent = false;
+							MainFrm.PersistAllTasks();
 						}
 					}
 					break;

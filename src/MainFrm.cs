@@ -860,8 +860,6 @@ namespace FoldersSync
 
 		private void DoExecute()
 		{
-			// A short run can end between two ticks of mInfoTimer; this makes it show the log then.
-			mbTskWasActive = true;
 			// With no row selected, the user is asked whether to run every task. Each task is
 			// flagged as a manual run first.
 			if(TaskList.SelectedItems.Count==0)
@@ -874,6 +872,9 @@ namespace FoldersSync
 
 				foreach(Task myTask in maAllTasks)
 					myTask.IsRunManualy = true;
+				// Set as each run starts, after the question: a short run can end between two ticks of
+				// mInfoTimer, and this makes it show the log then.
+				mbTskWasActive = true;
 				mExec.RunAll(ref maAllTasks);
 				return;
 			}
@@ -882,6 +883,7 @@ namespace FoldersSync
 			Task Tsk;
 			Tsk = (Task)maAllTasks[Ind];
 			Tsk.IsRunManualy = true;
+			mbTskWasActive = true;
 			mExec.RunTask(Tsk);
 		}
 

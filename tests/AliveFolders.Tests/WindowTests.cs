@@ -19,6 +19,117 @@ namespace AliveFolders.Tests
 			Application.DoEvents();
 		}
 
+		// Stores a task Docs, run by hand only, that copies a.txt to the folder Docs under sBaseSec
+		private static void StoreTask(DataFolder D, string sBaseSec, bool bWarnIfAbsent)
+		{
+			Task T = new Task();
+			T.Name = "Docs";
+			T.PrimFolder = D.Make("prim/Docs", "a.txt");
+			T.BaseSecFolder = D.Typed(sBaseSec);
+			T.bDistanceAbsent = bWarnIfAbsent;
+			T.Autotype = Task.TAutoType.NoAuto;
+			TasksArray Tasks = new TasksArray();
+			Tasks.Add(T);
+			Tasks.Persist();
+		}
+
+		// Runs toolbar Synch's action and waits, without handling the window's events, until the run ends
+		private static void Synch(MainFrm Frm)
+		{
+			typeof(MainFrm).GetMethod("DoExecute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Frm, null);
+			Executer Exec = (Executer)typeof(MainFrm).GetField("mExec", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Frm);
+			for (int i = 0; i < 600 && Exec.IsActive(); i++)
+				Thread.Sleep(50);
+		}
+
+		private static void PumpEvents(int nMilliseconds)
+		{
+			for (int i = 0; i < nMilliseconds / 50; i++)
+			{
+				Application.DoEvents();
+				Thread.Sleep(50);
+			}
+		}
+
+		[Fact]
+		public void SynchOfAllTasksShowsTheRunInTheLogBox()
+		{
+			using (DataFolder D = new DataFolder())
+			{
+				StoreTask(D, "sec", false);
+				D.Make("sec/Docs");
+				MainFrm Frm = new MainFrm(false);
+				Frm.Show();
+				PumpEvents(500);
+				// Answers "Execute all tasks now?" after several refreshes of the log box
+				System.Windows.Forms.Timer Answer = new System.Windows.Forms.Timer();
+				Answer.Interval = 1000;
+				Answer.Tick += delegate
+				{
+					Answer.Stop();
+					Form Question = null;
+					foreach (Form F in Application.OpenForms)
+						if (F.Text == "Execution.")
+							Question = F;
+					Question.DialogResult = DialogResult.Yes;
+				};
+				Answer.Start();
+				Synch(Frm);
+				Assert.True(D.Has("sec/Docs/a.txt"));
+				PumpEvents(1000);
+				Assert.Contains("Docs> Task end.", Frm.Controls.Find("LogFileBox", true)[0].Text);
+				Frm.Hide();
+				Frm.Dispose();
+			}
+		}
+
+		[Fact]
+		public void DisablingTheAbsentFolderWarningIsStoredWithTheTask()
+		{
+			using (DataFolder D = new DataFolder())
+			{
+				StoreTask(D, "gone", true);
+				MainFrm Frm = new MainFrm(false);
+				Frm.Show();
+				Application.DoEvents();
+				((ListView)Frm.Controls.Find("TaskList", true)[0]).Items[0].Selected = true;
+				// The warning opens on the run's own thread; this ticks "Disable this warning." there
+				System.Threading.Thread Answer = new System.Threading.Thread(delegate ()
+				{
+					for (int i = 0; i < 600; i++, Thread.Sleep(50))
+					{
+						Form Warning = null;
+						try
+						{
+							foreach (Form F in Application.OpenForms)
+								if (F is DiagnosticFrm && F.IsHandleCreated)
+									Warning = F;
+						}
+						catch (InvalidOperationException)	// a form opened or closed meanwhile
+						{
+						}
+						if (Warning == null)
+							continue;
+						Warning.Invoke((MethodInvoker)delegate
+						{
+							((CheckBox)Warning.Controls.Find("DisableWarningCheck", true)[0]).Checked = true;
+							((Button)Warning.Controls.Find("OK", true)[0]).PerformClick();
+						});
+						return;
+					}
+				});
+				Answer.Start();
+				Synch(Frm);
+				Answer.Join();
+				Frm.Hide();
+				Frm.Dispose();
+				DataFolder.WaitForLog("folder is absent");
+				TasksArray Tasks = new TasksArray();
+				Tasks.Fetch();
+				Assert.False(((Task)Tasks[0]).bDistanceAbsent);
+			}
+		}
+
 		[Fact]
 		public void HelpIndexRunsTheHelpViewerOnTheHelpFile()
 		{
