@@ -45,6 +45,17 @@ namespace AliveFolders.Tests
 			return File.Exists(s) || Directory.Exists(s);
 		}
 
+		// Handles the windows' events for this long
+		public static void PumpEvents(int nMilliseconds)
+		{
+			DateTime dtEnd = DateTime.Now.AddMilliseconds(nMilliseconds);
+			while (DateTime.Now < dtEnd)
+			{
+				Application.DoEvents();
+				Thread.Sleep(50);
+			}
+		}
+
 		// Waits until execution.log holds a line with this text
 		public static string WaitForLog(string sText)
 		{

@@ -1,6 +1,4 @@
 using System;
-using System.Threading;
-using System.Windows.Forms;
 using FoldersSync;
 using Xunit;
 
@@ -21,16 +19,6 @@ namespace AliveFolders.Tests
 			return T;
 		}
 
-		private static void PumpEvents(int nSeconds)
-		{
-			DateTime dtEnd = DateTime.Now.AddSeconds(nSeconds);
-			while (DateTime.Now < dtEnd)
-			{
-				Application.DoEvents();
-				Thread.Sleep(50);
-			}
-		}
-
 		[Fact]
 		public void PeriodAndDailyTasksRunOnceAtStartAndManualTasksNever()
 		{
@@ -47,11 +35,11 @@ namespace AliveFolders.Tests
 				LogFile.mMutex.WaitOne();
 				MainFrm Frm = new MainFrm(false);
 				Frm.Show();
-				PumpEvents(2);
+				DataFolder.PumpEvents(2000);
 				LogFile.mMutex.ReleaseMutex();
 				DataFolder.WaitForLog("Every5> Task end.");
 				DataFolder.WaitForLog("Daily> Task end.");
-				PumpEvents(2);
+				DataFolder.PumpEvents(2000);
 				Frm.Hide();
 				Frm.Dispose();
 

@@ -42,15 +42,6 @@ namespace AliveFolders.Tests
 				Thread.Sleep(50);
 		}
 
-		private static void PumpEvents(int nMilliseconds)
-		{
-			for (int i = 0; i < nMilliseconds / 50; i++)
-			{
-				Application.DoEvents();
-				Thread.Sleep(50);
-			}
-		}
-
 		[Fact]
 		public void SynchOfAllTasksShowsTheRunInTheLogBox()
 		{
@@ -60,7 +51,7 @@ namespace AliveFolders.Tests
 				D.Make("sec/Docs");
 				MainFrm Frm = new MainFrm(false);
 				Frm.Show();
-				PumpEvents(500);
+				DataFolder.PumpEvents(500);
 				// Answers "Execute all tasks now?" after several refreshes of the log box
 				System.Windows.Forms.Timer Answer = new System.Windows.Forms.Timer();
 				Answer.Interval = 1000;
@@ -76,7 +67,7 @@ namespace AliveFolders.Tests
 				Answer.Start();
 				Synch(Frm);
 				Assert.True(D.Has("sec/Docs/a.txt"));
-				PumpEvents(1000);
+				DataFolder.PumpEvents(1000);
 				Assert.Contains("Docs> Task end.", Frm.Controls.Find("LogFileBox", true)[0].Text);
 				Frm.Hide();
 				Frm.Dispose();
