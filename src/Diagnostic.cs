@@ -78,6 +78,7 @@ namespace FoldersSync
 							Ts.bDistanceAbsent = false;
 							MainFrm.PersistAllTasks();
 						}
+						DiagFm.Dispose();
 					}
 					break;
 			}

@@ -307,7 +307,12 @@ namespace FoldersSync
 			SyncFiles();
 
 			// The saved lists become the "old" lists for the next run, where DelFilesByOld and
-			// DelDirsByOld compare against them.
+			// DelDirsByOld compare against them, so they are read again to hold what this run
+			// created and copied.
+			GetActualDirsList (ref PrimDirInfo, ref maPrimDirsFullNames);
+			GetActualDirsList (ref SecDirInfo, ref maSecDirsFullNames);
+			GetActualFilesList (ref PrimDirInfo, ref maPrimDirsFullNames, ref maPrimFilesFullNames);
+			GetActualFilesList (ref SecDirInfo, ref maSecDirsFullNames, ref maSecFilesFullNames);
 			maPrimFilesFullNames.Persist (mCurTask.Name);
 			maSecFilesFullNames.Persist  (mCurTask.Name);
 			maPrimDirsFullNames.Persist  (mCurTask.Name);
@@ -399,7 +404,7 @@ namespace FoldersSync
 					string FolderToCompare = DistFolder + att;
 					FileInfo ExistedInfo   = new FileInfo (FolderToCompare);
 					
-					if (ExistedInfo != null)
+					if (ExistedInfo.Exists)
 					{
 						try
 						{
@@ -484,14 +489,19 @@ namespace FoldersSync
 					DirectoryInfo dFi = new DirectoryInfo (str);
 					try
 					{
-						// Recursive delete; failures are ignored here and are not counted.
-						dFi.Delete (true);
-						ExeInfo.FileName = str;
-						ExeInfo.Step();
-						DeletedCnt++;
+						// Recursive delete, so a subfolder may be gone with its parent; a failure is
+						// warned of and not counted.
+						if (dFi.Exists)
+						{
+							dFi.Delete (true);
+							ExeInfo.FileName = str;
+							ExeInfo.Step();
+							DeletedCnt++;
+						}
 					}
-					catch (Exception)
+					catch (Exception e)
 					{
+						Diagnostic.DoWarning (Diagnostic.TStatus.FileDeleteError, ref mCurTask, dFi.Name, e.ToString());
 					}
 				}
 			}

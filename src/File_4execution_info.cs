@@ -142,9 +142,10 @@ namespace FoldersSync
 		// Fetch
 		public void Fetch(string sTaskName)
 		{
+			FileStream f = null;
 			try
 			{
-				FileStream f = new FileStream(GetFileName(sTaskName), FileMode.Open, FileAccess.Read);
+				f = new FileStream(GetFileName(sTaskName), FileMode.Open, FileAccess.Read);
 				StreamReader s = new StreamReader(f);
 				s.ReadLine();						// for future versions
 				msStatus=s.ReadLine();
@@ -161,8 +162,10 @@ namespace FoldersSync
 			catch (Exception)
 			{			
 				// Any failure, a missing file or a bad line, counts as a first run; fields read
-				// before it keep their new values.
+				// before it keep their new values. The file is closed, so Persist can write it.
 				mbFirstExecution=true;
+				if (f != null)
+					f.Close();
 			}
 		}
 		// Persist

@@ -59,7 +59,8 @@ namespace FoldersSync
 
 		/// <summary>
 		/// Scans back counting backslashes. "C:\Data\Photos\2020" with Len 2 stops on the backslash
-		/// before "Photos" and returns "Photos\2020". Len 0 or an empty path gives "".
+		/// before "Photos" and returns "Photos\2020". Len 0 or an empty path gives "". A Len past the
+		/// backslashes in the path gives the tail after the first one, as Inc caps it.
 		/// </summary>
 		public string GetTail( string sPrimFolder)
 		{
@@ -80,6 +81,10 @@ namespace FoldersSync
 					break;
 				}
 			}
+			if (nLenCount_Slach < mnLen)
+			{
+				i = sPrimFolder.IndexOf('\\');
+			}
 			string sTail = sPrimFolder.Substring(i+1);
 			return sTail;
 		}
@@ -91,12 +96,12 @@ namespace FoldersSync
 				return "";
 			}
 			string sTail = GetTail( sPrimFolder);
-			// With PreventDup, a base that already ends with the tail is returned as is, so
-			// "D:\Bak\Photos\2020" is not extended again.
+			// With PreventDup, a base that already ends with the tail after a backslash is returned
+			// as is, so "D:\Bak\Photos\2020" is not extended again, but "D:\Bak\MyPhotos" is.
 			if (sTail.Length < sBaseSecFolder.Length)
 			{
 				string s_tst1 = sBaseSecFolder.Substring(sBaseSecFolder.Length-sTail.Length,sTail.Length);
-				if (mbPreventDup && (s_tst1==sTail))
+				if (mbPreventDup && (s_tst1==sTail) && (sTail == "" || sBaseSecFolder[sBaseSecFolder.Length-sTail.Length-1] == '\\'))
 				{
 					return sBaseSecFolder;
 				}
@@ -135,7 +140,7 @@ namespace FoldersSync
 					nCount++;
 				}
 			}
-			if (mnLen == nCount)
+			if (mnLen >= nCount)
 				return false;
 			
 			mnLen++;

@@ -137,6 +137,8 @@ namespace FoldersSync
 		private void menuExitItem_Click(
 			System.Object Sender, System.EventArgs e)
 		{
+			// The tray's Exit ends the program also while the window is shown.
+			mbExitInSilent = true;
 			Close();
 		}
 
@@ -618,7 +620,10 @@ namespace FoldersSync
 				return;
 
 			if(mbExitInSilent)
+			{
+				notifyIcon1.Visible = false;
 				return;
+			}
 
 			if(mbExitWithDialog)
 			{
@@ -718,12 +723,15 @@ namespace FoldersSync
 			Task Tsk;
 			Tsk = (Task)maAllTasks[Ind];
 
-			//RemoveTaskFile
-			string sTemp = Task.ConvertToFileName(Tsk.Name) + "*.*";
+			//RemoveTaskFile: "<name>_<list>.data" and "<name>_Stat.data". A file with one more
+			// underscore after "<name>_" belongs to a task named "<name>_...".
+			string sTemp = Task.ConvertToFileName(Tsk.Name) + "_*.*";
 			System.IO.DirectoryInfo d = new System.IO.DirectoryInfo(".");
 			System.IO.FileInfo[] Files = d.GetFiles(sTemp);
 			foreach (System.IO.FileInfo myFile in Files)
 			{
+				if (myFile.Name.IndexOf('_', sTemp.Length - 3) >= 0)
+					continue;
 				try
 				{
 					myFile.Delete();

@@ -24,7 +24,7 @@ namespace FoldersSync
 		{
 			get{ return mDefault;}
 		}
-		private const int mnNsize = 7;
+		private const int mnNsize = 6;
 		public static int Size 
 		{ 
 			get {return mnNsize;} 

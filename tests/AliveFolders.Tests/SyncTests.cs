@@ -76,6 +76,12 @@ namespace AliveFolders.Tests
 				Assert.False(D.Has("sec/docs/p.txt"));
 				Assert.False(D.Has("prim/docs/s.txt"));
 				Assert.True(D.Has("prim/docs/new.txt"));
+
+				// new.txt came over in that run, and its deletion on the primary side is carried over
+				File.Delete(Path.Combine(D.Path, "prim/docs/new.txt"));
+				Assert.EndsWith("Statistics. SEC FILES: Del: 1. ", Run(T));
+				Assert.False(D.Has("sec/docs/new.txt"));
+				Assert.False(D.Has("prim/docs/new.txt"));
 			}
 		}
 

@@ -67,5 +67,22 @@ namespace AliveFolders.Tests
 				Assert.True(R.WasExecutedToday());
 			}
 		}
+
+		[Fact]
+		public void TheSecondaryFolderIsTheBasePlusTheTailOfThePrimaryFolder()
+		{
+			Task T = new Task();
+			T.PrimFolder = "C:\\Data\\Photos";
+			T.BaseSecFolder = "D:\\Bak\\Photos";
+			Assert.Equal("D:\\Bak\\Photos", T.SecFolder);
+			T.BaseSecFolder = "D:\\Bak\\MyPhotos";
+			Assert.Equal("D:\\Bak\\MyPhotos\\Photos", T.SecFolder);
+
+			// The tail was made longer, then the primary folder was changed to a shorter one
+			T.BaseSecFolder = "D:\\Bak";
+			T.mFolderTail.Inc(T.PrimFolder);
+			T.PrimFolder = "C:\\Data";
+			Assert.Equal("D:\\Bak\\Data", T.SecFolder);
+		}
 	}
 }

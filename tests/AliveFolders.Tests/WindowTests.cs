@@ -121,6 +121,80 @@ namespace AliveFolders.Tests
 			}
 		}
 
+		// Answers the dialog that opens next, titled sTitle, as its button does
+		private static void Answer(string sTitle, DialogResult Result)
+		{
+			System.Windows.Forms.Timer Timer = new System.Windows.Forms.Timer();
+			Timer.Interval = 300;
+			Timer.Tick += delegate
+			{
+				foreach (Form F in Application.OpenForms)
+					if (F.Text == sTitle)
+					{
+						Timer.Stop();
+						F.DialogResult = Result;
+						return;
+					}
+			};
+			Timer.Start();
+		}
+
+		[Fact]
+		public void DeletingATaskRemovesItsFilesAndKeepsTheOtherTasksFiles()
+		{
+			using (DataFolder D = new DataFolder())
+			{
+				TasksArray Tasks = new TasksArray();
+				foreach (string sName in new string[] { "Task_1", "Task_10", "Task_1_old" })
+				{
+					Task T = new Task();
+					T.Name = sName;
+					T.Autotype = Task.TAutoType.NoAuto;
+					Tasks.Add(T);
+					new TaskStat().Persist(sName);
+				}
+				Tasks.Persist();
+				MainFrm Frm = new MainFrm(false);
+				Frm.Show();
+				Application.DoEvents();
+				((ListView)Frm.Controls.Find("TaskList", true)[0]).Items[0].Selected = true;
+				Answer("Warning!", DialogResult.Yes);
+				typeof(MainFrm).GetMethod("DoDeleteTask", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Frm, null);
+				Frm.Hide();
+				Frm.Dispose();
+
+				Assert.False(File.Exists(TaskStat.GetFileName("Task_1")));
+				Assert.True(File.Exists(TaskStat.GetFileName("Task_10")));
+				Assert.True(File.Exists(TaskStat.GetFileName("Task_1_old")));
+				Tasks.Fetch();
+				Assert.Equal(2, Tasks.Count);
+			}
+		}
+
+		[Fact]
+		public void ATaskRunsOnItsScheduleAfterItsEditIsCancelled()
+		{
+			using (DataFolder D = new DataFolder())
+			{
+				StoreTask(D, "sec", false);
+				D.Make("sec/Docs");
+				TasksArray Tasks = new TasksArray();
+				Tasks.Fetch();
+				((Task)Tasks[0]).Autotype = Task.TAutoType.Peiod;
+				Tasks.Persist();
+				MainFrm Frm = new MainFrm(false);
+				Frm.Show();
+				((ListView)Frm.Controls.Find("TaskList", true)[0]).Items[0].Selected = true;
+				Answer("Edit Task", DialogResult.Cancel);
+				typeof(MainFrm).GetMethod("DoEditTask", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Frm, null);
+				Assert.False(D.Has("sec/Docs/a.txt"));
+				DataFolder.WaitForLog("Docs> Task end.");
+				Frm.Hide();
+				Frm.Dispose();
+				Assert.True(D.Has("sec/Docs/a.txt"));
+			}
+		}
+
 		[Fact]
 		public void HelpIndexRunsTheHelpViewerOnTheHelpFile()
 		{
