@@ -42,6 +42,24 @@ namespace AliveFolders.Tests
 				Thread.Sleep(50);
 		}
 
+		// Answers the dialog titled sTitle, as its button does, a second or more after this call
+		private static void Answer(string sTitle, DialogResult Result)
+		{
+			System.Windows.Forms.Timer Timer = new System.Windows.Forms.Timer();
+			Timer.Interval = 1000;
+			Timer.Tick += delegate
+			{
+				foreach (Form F in Application.OpenForms)
+					if (F.Text == sTitle)
+					{
+						Timer.Stop();
+						F.DialogResult = Result;
+						return;
+					}
+			};
+			Timer.Start();
+		}
+
 		[Fact]
 		public void SynchOfAllTasksShowsTheRunInTheLogBox()
 		{
@@ -53,18 +71,7 @@ namespace AliveFolders.Tests
 				Frm.Show();
 				DataFolder.PumpEvents(500);
 				// Answers "Execute all tasks now?" after several refreshes of the log box
-				System.Windows.Forms.Timer Answer = new System.Windows.Forms.Timer();
-				Answer.Interval = 1000;
-				Answer.Tick += delegate
-				{
-					Answer.Stop();
-					Form Question = null;
-					foreach (Form F in Application.OpenForms)
-						if (F.Text == "Execution.")
-							Question = F;
-					Question.DialogResult = DialogResult.Yes;
-				};
-				Answer.Start();
+				Answer("Execution.", DialogResult.Yes);
 				Synch(Frm);
 				Assert.True(D.Has("sec/Docs/a.txt"));
 				DataFolder.PumpEvents(1000);
@@ -119,24 +126,6 @@ namespace AliveFolders.Tests
 				Tasks.Fetch();
 				Assert.False(((Task)Tasks[0]).bDistanceAbsent);
 			}
-		}
-
-		// Answers the dialog that opens next, titled sTitle, as its button does
-		private static void Answer(string sTitle, DialogResult Result)
-		{
-			System.Windows.Forms.Timer Timer = new System.Windows.Forms.Timer();
-			Timer.Interval = 300;
-			Timer.Tick += delegate
-			{
-				foreach (Form F in Application.OpenForms)
-					if (F.Text == sTitle)
-					{
-						Timer.Stop();
-						F.DialogResult = Result;
-						return;
-					}
-			};
-			Timer.Start();
 		}
 
 		[Fact]
