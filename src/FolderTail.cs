@@ -68,25 +68,24 @@ namespace FoldersSync
 			{
 				return "";
 			}
-			int nLenCount_Slach = 0;
+			int nSlashCount = 0;
 			int i = sPrimFolder.Length-1;
 			for(; i > 0; i--)
 			{
 				if (sPrimFolder[i] == '\\')
 				{
-					nLenCount_Slach++;
+					nSlashCount++;
 				}
-				if (nLenCount_Slach == mnLen)
+				if (nSlashCount == mnLen)
 				{
 					break;
 				}
 			}
-			if (nLenCount_Slach < mnLen)
+			if (nSlashCount < mnLen)
 			{
 				i = sPrimFolder.IndexOf('\\');
 			}
-			string sTail = sPrimFolder.Substring(i+1);
-			return sTail;
+			return sPrimFolder.Substring(i+1);
 		}
 
 		public string GetSecFolder( string sPrimFolder, string sBaseSecFolder )
@@ -100,8 +99,8 @@ namespace FoldersSync
 			// as is, so "D:\Bak\Photos\2020" is not extended again, but "D:\Bak\MyPhotos" is.
 			if (sTail.Length < sBaseSecFolder.Length)
 			{
-				string s_tst1 = sBaseSecFolder.Substring(sBaseSecFolder.Length-sTail.Length,sTail.Length);
-				if (mbPreventDup && (s_tst1==sTail) && (sTail == "" || sBaseSecFolder[sBaseSecFolder.Length-sTail.Length-1] == '\\'))
+				string sBaseEnd = sBaseSecFolder.Substring(sBaseSecFolder.Length-sTail.Length,sTail.Length);
+				if (mbPreventDup && (sBaseEnd==sTail) && (sTail == "" || sBaseSecFolder[sBaseSecFolder.Length-sTail.Length-1] == '\\'))
 				{
 					return sBaseSecFolder;
 				}
