@@ -107,39 +107,37 @@ namespace FoldersSync
 
 		private static void ParseWildCards (string Str, ref ArrayList Ar)
 		{
-			string a = Str;
-
 			// ";" -> " "
-			a = a.Replace(";"," ");
+			Str = Str.Replace(";"," ");
 
 			// "," -> " "
-			a = a.Replace(","," ");
+			Str = Str.Replace(","," ");
 			
 			// "  " -> " "
-			int PrevLen = a.Length;
+			int PrevLen = Str.Length;
 
 			// Each pass folds runs of spaces; the loop stops once a pass leaves the length
 			// unchanged. The 1000 is only an upper limit on passes.
 			for (int k=0; k<1000; k++)
 			{
-				a = a.Replace("  "," ");
-				if (PrevLen == a.Length)
+				Str = Str.Replace("  "," ");
+				if (PrevLen == Str.Length)
 					break;
 
-				PrevLen = a.Length;
+				PrevLen = Str.Length;
 			}
 
 			// " " -> Chr(10)
-			a = a.Replace(" ",""+(char)10);
+			Str = Str.Replace(" ",""+(char)10);
 
-			StringReader Reader = new StringReader(a);
+			StringReader Reader = new StringReader(Str);
 			while (true)
 			{
-				string Att = Reader.ReadLine();
-				if (Att == null)
+				string Card = Reader.ReadLine();
+				if (Card == null)
 					break;
 
-				Ar.Add (Att);
+				Ar.Add (Card);
 			}
 		}
 
@@ -352,10 +350,10 @@ namespace FoldersSync
 				// Turns a secondary full name into the same relative path under the primary
 				// folder. For example, with secondary folder D:\B and file D:\B\x\a.txt, the
 				// remainder \x\a.txt is appended to the primary folder.
-				string att	 = str.Substring (mCurTask.SecFolder.Length);
-				TryAddSlash (ref att);
+				string RelPath	 = str.Substring (mCurTask.SecFolder.Length);
+				TryAddSlash (ref RelPath);
 			
-				string FolderToCompare = mCurTask.PrimFolder + att;
+				string FolderToCompare = mCurTask.PrimFolder + RelPath;
 				FileInfo ExistedInfo   = new FileInfo (FolderToCompare);
 			
 				if (!ExistedInfo.Exists)
@@ -398,10 +396,10 @@ namespace FoldersSync
 			{
 				if (Src.BinarySearch (str) < 0)
 				{
-					string att	 = str.Substring (SrcFolder.Length);
-					TryAddSlash (ref att);
+					string RelPath	 = str.Substring (SrcFolder.Length);
+					TryAddSlash (ref RelPath);
 
-					string FolderToCompare = DistFolder + att;
+					string FolderToCompare = DistFolder + RelPath;
 					FileInfo ExistedInfo   = new FileInfo (FolderToCompare);
 					
 					if (ExistedInfo.Exists)
@@ -478,22 +476,22 @@ namespace FoldersSync
 			int	DeletedCnt=0;
 			foreach (string str in maSecDirsFullNames)
 			{
-				string att	 = str.Substring (mCurTask.SecFolder.Length);
-				TryAddSlash (ref att);
+				string RelPath	 = str.Substring (mCurTask.SecFolder.Length);
+				TryAddSlash (ref RelPath);
 
-				string FolderToCompare		 = mCurTask.PrimFolder + att;
+				string FolderToCompare		 = mCurTask.PrimFolder + RelPath;
 				DirectoryInfo ExistedInfo = new DirectoryInfo (FolderToCompare);
 
 				if (!ExistedInfo.Exists)
 				{
-					DirectoryInfo dFi = new DirectoryInfo (str);
+					DirectoryInfo dDi = new DirectoryInfo (str);
 					try
 					{
 						// Recursive delete, so a subfolder may be gone with its parent; a failure is
 						// warned of and not counted.
-						if (dFi.Exists)
+						if (dDi.Exists)
 						{
-							dFi.Delete (true);
+							dDi.Delete (true);
 							ExeInfo.FileName = str;
 							ExeInfo.Step();
 							DeletedCnt++;
@@ -501,7 +499,7 @@ namespace FoldersSync
 					}
 					catch (Exception e)
 					{
-						Diagnostic.DoWarning (Diagnostic.TStatus.FileDeleteError, ref mCurTask, dFi.Name, e.ToString());
+						Diagnostic.DoWarning (Diagnostic.TStatus.FileDeleteError, ref mCurTask, dDi.Name, e.ToString());
 					}
 				}
 			}
@@ -521,10 +519,10 @@ namespace FoldersSync
 			{
 				if (Src.BinarySearch (str) < 0)
 				{
-					string att	 = str.Substring (SrcFolder.Length);
-					TryAddSlash (ref att);
+					string RelPath	 = str.Substring (SrcFolder.Length);
+					TryAddSlash (ref RelPath);
 
-					string FolderToCompare		 = DistFolder + att;
+					string FolderToCompare		 = DistFolder + RelPath;
 					DirectoryInfo ExistedInfo = new DirectoryInfo (FolderToCompare);
 
 					if (ExistedInfo != null)
@@ -595,13 +593,13 @@ namespace FoldersSync
 		private static	int CreateSubdirs (ref FullNamesArray aSrcDirsFulNames, string sSrcDir, string sDistDir)
 		{
 			int CreatedCnt=0;
-			string att, FolderToCreate;
+			string RelPath, FolderToCreate;
 			foreach (string str in aSrcDirsFulNames)
 			{
-				att	 = str.Substring (sSrcDir.Length);
-				TryAddSlash (ref att);
+				RelPath	 = str.Substring (sSrcDir.Length);
+				TryAddSlash (ref RelPath);
 
-				FolderToCreate			 = sDistDir + att;
+				FolderToCreate			 = sDistDir + RelPath;
 				try
 				{
 					DirectoryInfo di = new DirectoryInfo (FolderToCreate);
@@ -705,9 +703,9 @@ namespace FoldersSync
 					continue;
 				}
 
-				string att		 = str.Substring (SrcFolder.Length);
-				TryAddSlash (ref att);
-				string dest		 = DistFolder + att;
+				string RelPath		 = str.Substring (SrcFolder.Length);
+				TryAddSlash (ref RelPath);
+				string dest		 = DistFolder + RelPath;
 
 				FileInfo dFi = new FileInfo(dest);
 				try
