@@ -660,12 +660,12 @@ namespace FoldersSync
 			for(int i = 1; i < 1000; i++)
 			{
 				bool Found = false;
-				string MyStr = "Task_" + i.ToString();
+				string TaskID = "Task_" + i.ToString();
 				for(int j = 0; j < maAllTasks.Count; j++)
-					if( ((Task)maAllTasks[j]).Name == MyStr )
+					if( ((Task)maAllTasks[j]).Name == TaskID )
 						Found = true;
 				if(!Found)
-					return MyStr;
+					return TaskID;
 			}
 
 			return "Task_1000";
@@ -725,12 +725,12 @@ namespace FoldersSync
 
 			//RemoveTaskFile: "<name>_<list>.data" and "<name>_Stat.data". A file with one more
 			// underscore after "<name>_" belongs to a task named "<name>_...".
-			string sTemp = Task.ConvertToFileName(Tsk.Name) + "_*.*";
+			string sPattern = Task.ConvertToFileName(Tsk.Name) + "_*.*";
 			System.IO.DirectoryInfo d = new System.IO.DirectoryInfo(".");
-			System.IO.FileInfo[] Files = d.GetFiles(sTemp);
+			System.IO.FileInfo[] Files = d.GetFiles(sPattern);
 			foreach (System.IO.FileInfo myFile in Files)
 			{
-				if (myFile.Name.IndexOf('_', sTemp.Length - 3) >= 0)
+				if (myFile.Name.IndexOf('_', sPattern.Length - 3) >= 0)
 					continue;
 				try
 				{
@@ -1030,7 +1030,7 @@ namespace FoldersSync
                 // The bar cycles as an activity indicator rather than a percentage. At 200 ms per
                 // tick it wraps from 100 to 0 every 20 seconds.
                 prgsBar.Value += 1;
-                if (prgsBar.Value == 100)
+                if (prgsBar.Value == prgsBar.Maximum)
                     prgsBar.Value = 0;
                 txtFileName.Text = ExeInfo.FileName;
 				mbTskWasActive = true;
