@@ -74,8 +74,7 @@ namespace FoldersSync
 			// All zero yields "", which TaskStat.ToString treats as no activity.
 			if ((mnCopy==0)&&(mnCreate==0)&&(mnSync==0)&&(mnDel==0))
 				return "";
-			string sRet=msInfo+": "+AddStr(mnCopy,"Copy")+AddStr(mnCreate,"Create")+AddStr(mnSync,"Sync")+AddStr(mnDel,"Del");
-			return sRet;
+			return msInfo+": "+AddStr(mnCopy,"Copy")+AddStr(mnCreate,"Create")+AddStr(mnSync,"Sync")+AddStr(mnDel,"Del");
 		}
 	}
 

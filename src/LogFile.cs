@@ -29,9 +29,7 @@ namespace FoldersSync
 				// Read takes the mutex and lock again; both are reentrant for the owning thread,
 				// so this nested call does not block.
 				Read();
-				string sStr="";
-				sStr=sStr+"[ "+DateTime.Now.ToString()+" ] "+sPrefix+"> ";
-				sStr+=sMessage;
+				string sStr="[ "+DateTime.Now.ToString()+" ] "+sPrefix+"> "+sMessage;
 				// Newest first, so Write's cap drops the oldest lines: with 100 lines and
 				// LogLength 100, a new entry pushes out the last one.
 				LogStrings.Insert(0,sStr);					// Order = New message first!!!
